@@ -1,0 +1,400 @@
+using System.Collections.Generic;
+using UnityEngine;
+using GoogleARCore;
+
+#if UNITY_EDITOR
+using Input = GoogleARCore.InstantPreviewInput;
+#endif
+
+public class Kidney_SC : MonoBehaviour
+{
+    public Camera m_firstPersonCamera;
+    public GameObject m_trackedPlanePrefab;
+    private bool m_IsQuitting = false;
+    private float initialFingersDistance;
+    private Vector3 initialScale;
+    public GameObject kidney, kidney_parts, kidney_cross, kidney_cross_parts;
+    private Touch touch;
+    private Vector3 pos;
+    private bool zoomEnabled;
+    private float jssonScale;
+
+    private GameObject arObjects;
+    private GameObject arObjectsParts;
+
+    private List<TrackedPlane> m_NewPlanes = new List<TrackedPlane>();
+
+    private string showParts = "false";
+    private string sureDelete = string.Empty;
+    private string modelname = string.Empty;
+    private string planeEnabled = "false";
+
+    void Start() { }
+
+    void Update()
+    {
+        if (planeEnabled == "true")
+        {
+
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
+            {
+                arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+            }
+
+            Session.GetTrackables<TrackedPlane>(m_NewPlanes, TrackableQueryFilter.New);
+            for (int i = 0; i < m_NewPlanes.Count; i++)
+            {
+                GameObject planeObject = Instantiate(m_trackedPlanePrefab, Vector3.zero, Quaternion.identity, transform);
+                planeObject.GetComponent<ObjectPlaneVisualizer>().Initialize(m_NewPlanes[i]);
+            }
+
+            if (Input.touchCount > 0 && (touch = Input.GetTouch(0)).phase == TouchPhase.Began && !zoomEnabled)
+            {
+                TrackableHit hit;
+                TrackableHitFlags raycastFilter = TrackableHitFlags.PlaneWithinPolygon | TrackableHitFlags.FeaturePointWithSurfaceNormal;
+
+                if (Frame.Raycast(touch.position.x, touch.position.y, raycastFilter, out hit))
+                {
+                    Anchor anchor = hit.Trackable.CreateAnchor(hit.Pose);
+
+                    switch (modelname)
+                    {
+                        case "kidney":
+
+                            if (arObjects != null || arObjectsParts != null)
+                            {
+                                Destroy(arObjects);
+                                Destroy(arObjectsParts);
+                            }
+                            arObjects = Instantiate(kidney, hit.Pose.position, hit.Pose.rotation);
+                            arObjectsParts = Instantiate(kidney_parts, hit.Pose.position, hit.Pose.rotation);
+
+                            break;
+
+                        case "kidney_cross":
+
+                            if (arObjects != null || arObjectsParts != null)
+                            {
+                                Destroy(arObjects);
+                                Destroy(arObjectsParts);
+                            }
+                            arObjects = Instantiate(kidney_cross, hit.Pose.position, hit.Pose.rotation);
+                            arObjectsParts = Instantiate(kidney_cross_parts, hit.Pose.position, hit.Pose.rotation);
+
+                            break;
+                    }
+
+                    if ((hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
+                    {
+                        Vector3 objPosition = m_firstPersonCamera.transform.position;
+                        objPosition.y = hit.Pose.position.y;
+
+                        arObjectsParts.transform.LookAt(objPosition, arObjectsParts.transform.up);
+                    }
+
+                    arObjectsParts.transform.parent = anchor.transform;
+
+                    if ((hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
+                    {
+                        Vector3 objPosition = m_firstPersonCamera.transform.position;
+                        objPosition.y = hit.Pose.position.y;
+
+                        arObjects.transform.LookAt(objPosition, arObjects.transform.up);
+                    }
+                    arObjects.transform.parent = anchor.transform;
+
+                    if (showParts == "true")
+                    {
+                        arObjects.SetActive(false);
+                        arObjectsParts.SetActive(true);
+                    }
+                    else
+                    {
+                        arObjectsParts.SetActive(false);
+                        arObjects.SetActive(true);
+                    }
+                }
+            }
+
+            if (Input.touchCount == 2 && zoomEnabled)
+            {
+                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                {
+                    initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+
+                    if (showParts == "true")
+                    {
+                        initialScale = arObjectsParts.transform.localScale;
+                    }
+                    else
+                    {
+                        initialScale = arObjects.transform.localScale;
+                    }
+                }
+                else
+                {
+                    var currentFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+                    var scaleFactor = currentFingersDistance / initialFingersDistance;
+
+                    if (showParts == "true")
+                    {
+                        arObjectsParts.transform.localScale = initialScale * scaleFactor;
+                    }
+                    else
+                    {
+                        arObjects.transform.localScale = initialScale * scaleFactor;
+                    }
+                }
+
+            }
+
+            if (arObjects != null && arObjectsParts != null)
+            {
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
+            }
+
+            if (sureDelete == "Yes")
+            {
+                if (arObjects != null) { Destroy(arObjects); }
+                if (arObjectsParts != null) { Destroy(arObjectsParts); }
+
+                sureDelete = string.Empty;
+            }
+
+        }
+
+        else
+        {
+            OnTogglePlanes(false);
+
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
+            {
+                arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+            }
+
+            Plane plane = new Plane(Vector3.up, transform.position);
+
+            if (Input.touchCount > 0 && (touch = Input.GetTouch(0)).phase == TouchPhase.Began && !zoomEnabled)
+            {
+                Ray ray = m_firstPersonCamera.ScreenPointToRay(Input.GetTouch(0).position);
+                float distance = 0f;
+
+                if (plane.Raycast(ray, out distance))
+                {
+                    pos = ray.GetPoint(distance);
+                }
+
+                Pose testpose = new Pose(pos, transform.rotation);
+                Anchor anchor = Session.CreateAnchor(testpose, null);
+
+                switch (modelname)
+                {
+                    case "kidney":
+
+                        if (arObjects != null || arObjectsParts != null)
+                        {
+                            Destroy(arObjects);
+                            Destroy(arObjectsParts);
+                        }
+                        arObjects = Instantiate(kidney, testpose.position, testpose.rotation);
+                        arObjectsParts = Instantiate(kidney_parts, testpose.position, testpose.rotation);
+
+                        break;
+
+                    case "kidney_cross":
+
+                        if (arObjects != null || arObjectsParts != null)
+                        {
+                            Destroy(arObjects);
+                            Destroy(arObjectsParts);
+                        }
+                        arObjects = Instantiate(kidney_cross, testpose.position, testpose.rotation);
+                        arObjectsParts = Instantiate(kidney_cross_parts, testpose.position, testpose.rotation);
+
+                        break;
+                }
+
+                Vector3 objPosition = m_firstPersonCamera.transform.position;
+                objPosition.y = testpose.position.y;
+
+                arObjects.transform.LookAt(objPosition, arObjects.transform.up);
+                arObjects.transform.parent = anchor.transform;
+
+                Vector3 objPositionParts = m_firstPersonCamera.transform.position;
+                objPositionParts.y = testpose.position.y;
+
+                arObjectsParts.transform.LookAt(objPositionParts, arObjectsParts.transform.up);
+                arObjectsParts.transform.parent = anchor.transform;
+
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
+
+            }
+
+            if (Input.touchCount == 2 && zoomEnabled)
+            {
+                if (touch.phase == TouchPhase.Began)
+                {
+                    initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+
+                    if (showParts == "true")
+                    {
+                        initialScale = arObjectsParts.transform.localScale;
+                    }
+                    else
+                    {
+                        initialScale = arObjects.transform.localScale;
+                    }
+                }
+                else
+                {
+                    var currentFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+                    var scaleFactor = currentFingersDistance / initialFingersDistance;
+
+                    if (showParts == "true")
+                    {
+                        arObjectsParts.transform.localScale = initialScale * scaleFactor;
+                    }
+                    else
+                    {
+                        arObjects.transform.localScale = initialScale * scaleFactor;
+                    }
+                }
+
+            }
+
+            if (arObjects != null && arObjectsParts != null)
+            {
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+
+                }
+            }
+
+            if (sureDelete == "Yes")
+            {
+                if (arObjects != null) { Destroy(arObjects); }
+                if (arObjectsParts != null) { Destroy(arObjectsParts); }
+
+                sureDelete = string.Empty;
+            }
+        }
+    }
+
+    private void _QuitOnConnectionErrors()
+    {
+        if (m_IsQuitting)
+        {
+            return;
+        }
+
+        if (Session.Status == SessionStatus.ErrorPermissionNotGranted)
+        {
+            _ShowAndroidToastMessage("Camera permission is needed to run this application.");
+            m_IsQuitting = true;
+            Invoke("_DoQuit", 0.5f);
+        }
+        else if (Session.Status.IsError())
+        {
+            _ShowAndroidToastMessage(
+                "ARCore encountered a problem connecting.  Please start the app again.");
+            m_IsQuitting = true;
+            Invoke("_DoQuit", 0.5f);
+        }
+    }
+
+    private static void _ShowAndroidToastMessage(string message)
+    {
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+
+        if (unityActivity != null)
+        {
+            AndroidJavaClass toastClass = new AndroidJavaClass("android.widget.Toast");
+            unityActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
+            {
+                AndroidJavaObject toastObject = toastClass.CallStatic<AndroidJavaObject>("makeText", unityActivity,
+                    message, 0);
+                toastObject.Call("show");
+            }));
+        }
+    }
+
+    public void OnTogglePlanes(bool flag)
+    {
+        GameObject[] planes = GameObject.FindGameObjectsWithTag("plane");
+
+        foreach (GameObject plane in planes)
+        {
+            Renderer planeRenderer = plane.GetComponent<Renderer>();
+            ObjectPlaneVisualizer planeVisualizer = plane.GetComponent<ObjectPlaneVisualizer>();
+
+            planeRenderer.enabled = flag;
+            planeVisualizer.enabled = flag;
+        }
+    }
+
+    void ChangeModel(string getModelname)
+    {
+        modelname = getModelname;
+    }
+
+    void ShowParts(string show)
+    {
+        showParts = show;
+    }
+
+    void DeleteObject(string willDelete)
+    {
+        sureDelete = willDelete;
+    }
+
+    void ZoomObject(string zoomEnable)
+    {
+        if (zoomEnable.Equals("Yes"))
+        {
+            zoomEnabled = true;
+        }
+        else
+        {
+            zoomEnabled = false;
+        }
+    }
+
+    void EnablePlane(string WillEnablePlane)
+    {
+        planeEnabled = WillEnablePlane;
+    }
+
+    void ChangeScale(string scale)
+    {
+        jssonScale = float.Parse(scale);
+    }
+
+}
