@@ -38,6 +38,7 @@ public class Ear_SC : MonoBehaviour
     //---------------------------- UPDATE ----------------------------//
     void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
             if (jssonScale != 0)
@@ -319,6 +320,11 @@ public class Ear_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

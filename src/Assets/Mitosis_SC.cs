@@ -33,6 +33,7 @@ public class Mitosis_SC : MonoBehaviour
     //Update run every frame
     void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
             if (jssonScale != 0) {
@@ -291,6 +292,11 @@ public class Mitosis_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

@@ -55,6 +55,7 @@ public class RSB_SC : MonoBehaviour {
     // Update is called once per frame
 
     void Update () {
+        _QuitOnConnectionErrors();
 
         // when Plane On
         if (planeEnabled == "true")
@@ -399,6 +400,11 @@ public class RSB_SC : MonoBehaviour {
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     /// <summary>

@@ -57,6 +57,7 @@ public class Seed_SC : MonoBehaviour {
     // Update is called once per frame
 
     void Update () {
+        _QuitOnConnectionErrors();
 
         // when Plane On
         if (planeEnabled == "true")
@@ -425,6 +426,11 @@ public class Seed_SC : MonoBehaviour {
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     /// <summary>

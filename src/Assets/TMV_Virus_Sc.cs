@@ -343,6 +343,11 @@ public class TMV_Virus_Sc : MonoBehaviour
         }
     }
 
+    private void _DoQuit()
+    {
+        Application.Quit();
+    }
+
     private static void _ShowAndroidToastMessage(string message)
     {
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

@@ -41,6 +41,7 @@ public class Tissue_SC : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
             if (jssonScale != 0)
@@ -323,6 +324,11 @@ public class Tissue_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

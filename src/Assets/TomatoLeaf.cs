@@ -38,6 +38,7 @@ public class TomatoLeaf_SC : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
             if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
@@ -326,6 +327,11 @@ public class TomatoLeaf_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

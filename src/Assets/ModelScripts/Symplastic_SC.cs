@@ -31,6 +31,7 @@ public class Symplastic_SC : MonoBehaviour
 
     private void Update()
     {
+        _QuitOnConnectionErrors();
         #region Planes
         if (planeEnabled == "true")
         {
@@ -306,6 +307,11 @@ public class Symplastic_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

@@ -33,6 +33,7 @@ public class Kidney_SC : MonoBehaviour
 
     void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
 
@@ -327,6 +328,11 @@ public class Kidney_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

@@ -33,6 +33,7 @@ public class Lungs_SC : MonoBehaviour
 
     void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
 
@@ -329,6 +330,11 @@ public class Lungs_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

@@ -27,6 +27,7 @@ public class BacterioPhage_Sc : MonoBehaviour
 	
 	// Update is called once per frame
 	void Update () {
+        _QuitOnConnectionErrors();
 
         if (planeEnabled == "true")
         {
@@ -323,6 +324,11 @@ public class BacterioPhage_Sc : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
     private static void _ShowAndroidToastMessage(string message)
     {

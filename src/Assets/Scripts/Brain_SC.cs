@@ -48,6 +48,7 @@ public class Brain_SC : MonoBehaviour
 
     void Update()
     {
+        _QuitOnConnectionErrors();
         /// AR CORE                     ///
         if (planeEnabled == "true")
         {
@@ -414,6 +415,11 @@ public class Brain_SC : MonoBehaviour
             Invoke("_DoQuit", 0.5f);
         }
 
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

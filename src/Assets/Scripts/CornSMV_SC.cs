@@ -41,6 +41,7 @@ public class CornSMV_SC : MonoBehaviour {
 	
 	void Update ()
     {
+        _QuitOnConnectionErrors();
         /// AR CORE                     ///
         if (planeEnabled == "true")
         {
@@ -379,6 +380,11 @@ public class CornSMV_SC : MonoBehaviour {
             Invoke("_DoQuit", 0.5f);
         }
 
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

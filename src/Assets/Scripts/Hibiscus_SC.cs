@@ -38,6 +38,7 @@ public class Hibiscus_SC : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
             if (jssonScale != 0f)
@@ -335,6 +336,11 @@ public class Hibiscus_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

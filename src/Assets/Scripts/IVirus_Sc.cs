@@ -337,6 +337,11 @@ public class IVirus_Sc : MonoBehaviour
         }
     }
 
+    private void _DoQuit()
+    {
+        Application.Quit();
+    }
+
     private static void _ShowAndroidToastMessage(string message)
     {
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

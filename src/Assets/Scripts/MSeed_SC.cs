@@ -31,6 +31,7 @@ public class MSeed_SC : MonoBehaviour
 
     private void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
        {
              if (jssonScale != 0)
@@ -301,6 +302,11 @@ public class MSeed_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

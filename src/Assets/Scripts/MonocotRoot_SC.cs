@@ -32,6 +32,7 @@ public class MonocotRoot_SC : MonoBehaviour
 
     private void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
             if (jssonScale != 0)
@@ -309,6 +310,11 @@ public class MonocotRoot_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

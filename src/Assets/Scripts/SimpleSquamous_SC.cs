@@ -56,6 +56,7 @@ public class SimpleSquamous_SC : MonoBehaviour
 
     private void Update()
     {
+        _QuitOnConnectionErrors();
     	if(planeEnabled == "true")
     	{
     		if(jssonScale != 0 && arObjects != null && arObjectsParts != null)
@@ -467,6 +468,11 @@ public class SimpleSquamous_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     /// <summary>

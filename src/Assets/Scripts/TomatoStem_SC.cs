@@ -40,6 +40,7 @@ public class TomatoStem_SC : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        _QuitOnConnectionErrors();
         //////////////////////////////////////////// AR Mode Here ///////////////////////////////////////////////////
         if (planeEnabled == "true")
         {
@@ -348,6 +349,11 @@ public class TomatoStem_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

@@ -49,6 +49,7 @@ public class SkeltolMuscle_SC : MonoBehaviour
 
     void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
             if (jssonScale != 0)
@@ -379,6 +380,11 @@ public class SkeltolMuscle_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

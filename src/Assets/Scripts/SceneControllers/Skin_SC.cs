@@ -45,6 +45,7 @@ public class Skin_SC : MonoBehaviour {
 	
 	
 	void Update () {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
             if (jssonScale != 0)
@@ -340,6 +341,11 @@ public class Skin_SC : MonoBehaviour {
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     private static void _ShowAndroidToastMessage(string message)

@@ -38,6 +38,7 @@ public class MiosisI_SC : MonoBehaviour
 
     void Update()
     {
+        _QuitOnConnectionErrors();
 
         if (planeEnabled == "true")
         {
@@ -376,6 +377,11 @@ public class MiosisI_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
     /// <summary>

@@ -38,6 +38,7 @@ public class Eye_SC : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
 
@@ -362,6 +363,11 @@ public class Eye_SC : MonoBehaviour
             m_IsQuitting = true;
             Invoke("_DoQuit", 0.5f);
         }
+    }
+
+    private void _DoQuit()
+    {
+        Application.Quit();
     }
 
 
