@@ -18,7 +18,7 @@ public class InitialScripts : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        switch (loadModelName)
+        switch (isLoadScene ? loadModelName : string.Empty)
         {
             case "TMV virus":
                 SceneManager.LoadScene("AR_TMV_Virus");
