@@ -47,7 +47,7 @@ public class MangoFruit_SC : MonoBehaviour
             if (jssonScale != 0f)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
             Session.GetTrackables<TrackedPlane>(m_NewPlanes, TrackableQueryFilter.New);
             for (int i = 0; i < m_NewPlanes.Count; i++)
@@ -70,9 +70,10 @@ public class MangoFruit_SC : MonoBehaviour
                         switch (modelname) 
                         {
                             case "mangofruit":
-                                    if (arObjects != null)
+                                    if (arObjects != null || arObjectsParts != null)
                                     {
                                         Destroy(arObjects);
+                                        Destroy(arObjectsParts);
                                     }
                                     arObjects = Instantiate(mangofruit, tmp_Hit.Pose.position, tmp_Hit.Pose.rotation);
                                 break;
@@ -90,9 +91,9 @@ public class MangoFruit_SC : MonoBehaviour
                         {
                             Vector3 cameraPositionSameY = m_firstPersonCamera.transform.position;
                             cameraPositionSameY.y = tmp_Hit.Pose.position.y;
-                            arObjectsParts.transform.LookAt(cameraPositionSameY, arObjectsParts.transform.up);
+                            if (arObjectsParts != null) arObjectsParts.transform.LookAt(cameraPositionSameY, arObjectsParts.transform.up);
                         }
-                        arObjectsParts.transform.parent = anchor.transform;
+                        if (arObjectsParts != null) arObjectsParts.transform.parent = anchor.transform;
                         if ((tmp_Hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
                         {
                             Vector3 cameraPositionSameY = m_firstPersonCamera.transform.position;
@@ -103,11 +104,11 @@ public class MangoFruit_SC : MonoBehaviour
                         if (showParts == "true")
                         {
                             arObjects.SetActive(false);
-                            arObjectsParts.SetActive(true);
+                            if (arObjectsParts != null) arObjectsParts.SetActive(true);
                         }
                         else
                         {
-                            arObjectsParts.SetActive(false);
+                            if (arObjectsParts != null) arObjectsParts.SetActive(false);
                             arObjects.SetActive(true);
                         }
                     }
@@ -120,7 +121,7 @@ public class MangoFruit_SC : MonoBehaviour
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")
                     {
-                        initialScale = arObjectsParts.transform.localScale;
+                        if (arObjectsParts != null) initialScale = arObjectsParts.transform.localScale;
                     }
                     else
                     {
@@ -132,7 +133,7 @@ public class MangoFruit_SC : MonoBehaviour
                     float distanceMultiplier = Vector2.Distance(Input.touches[0].position, Input.touches[1].position) / initialFingersDistance;
                     if (showParts == "true")
                     {
-                        arObjectsParts.transform.localScale = initialScale * distanceMultiplier;
+                        if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * distanceMultiplier;
                     }
                     else
                     {
@@ -143,11 +144,11 @@ public class MangoFruit_SC : MonoBehaviour
             if (showParts == "true")
             {
                 arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
+                if (arObjectsParts != null) arObjectsParts.SetActive(true);
             }
             else
             {
-                arObjectsParts.SetActive(false);
+                if (arObjectsParts != null) arObjectsParts.SetActive(false);
                 arObjects.SetActive(true);
             }
             if (sureDelete == "Yes")
@@ -170,7 +171,7 @@ public class MangoFruit_SC : MonoBehaviour
             if (jssonScale != 0f)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
             Plane plane = new Plane(Vector3.up, transform.position);
             if (Input.touchCount > 0)
@@ -190,9 +191,10 @@ public class MangoFruit_SC : MonoBehaviour
                     switch (modelname)
                     {
                         case "mangofruit":
-                                if (arObjects != null)
+                                if (arObjects != null || arObjectsParts != null)
                                 {
                                     Destroy(arObjects);
+                                    Destroy(arObjectsParts);
                                 }
                                 arObjects = Instantiate(mangofruit, touchPose.position, touchPose.rotation);
                             break;
@@ -212,16 +214,16 @@ public class MangoFruit_SC : MonoBehaviour
                     arObjects.transform.parent = anchor.transform;
                     Vector3 cameraPositionSameY1 = m_firstPersonCamera.transform.position;
                     cameraPositionSameY1.y = touchPose.position.y;
-                    arObjectsParts.transform.LookAt(cameraPositionSameY1, arObjectsParts.transform.up);
-                    arObjectsParts.transform.parent = anchor.transform;
+                    if (arObjectsParts != null) arObjectsParts.transform.LookAt(cameraPositionSameY1, arObjectsParts.transform.up);
+                    if (arObjectsParts != null) arObjectsParts.transform.parent = anchor.transform;
                     if (showParts == "true")
                     {
                         arObjects.SetActive(false);
-                        arObjectsParts.SetActive(true);
+                        if (arObjectsParts != null) arObjectsParts.SetActive(true);
                     }
                     else
                     {
-                        arObjectsParts.SetActive(false);
+                        if (arObjectsParts != null) arObjectsParts.SetActive(false);
                         arObjects.SetActive(true);
                     }
                 }
@@ -233,7 +235,7 @@ public class MangoFruit_SC : MonoBehaviour
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")
                     {
-                        initialScale = arObjectsParts.transform.localScale;
+                        if (arObjectsParts != null) initialScale = arObjectsParts.transform.localScale;
                     }
                     else
                     {
@@ -245,7 +247,7 @@ public class MangoFruit_SC : MonoBehaviour
                     float distanceMultiplier = Vector2.Distance(Input.touches[0].position, Input.touches[1].position) / initialFingersDistance;
                     if (showParts == "true")
                     {
-                        arObjectsParts.transform.localScale = initialScale * distanceMultiplier;
+                        if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * distanceMultiplier;
                     }
                     else
                     {
@@ -256,11 +258,11 @@ public class MangoFruit_SC : MonoBehaviour
             if (showParts == "true")
             {
                 arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
+                if (arObjectsParts != null) arObjectsParts.SetActive(true);
             }
             else
             {
-                arObjectsParts.SetActive(false);
+                if (arObjectsParts != null) arObjectsParts.SetActive(false);
                 arObjects.SetActive(true);
             }
             if (sureDelete == "Yes")

@@ -37,7 +37,7 @@ public class MSeed_SC : MonoBehaviour
              if (jssonScale != 0)
              {
                  arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
-                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                 if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
              }
 
              Session.GetTrackables<TrackedPlane>(m_NewPlanes, TrackableQueryFilter.New);
@@ -83,9 +83,9 @@ public class MSeed_SC : MonoBehaviour
                          {
                              Vector3 target = m_firstPersonCamera.transform.position;
                              target.y = hit.Pose.position.y;
-                             arObjectsParts.transform.LookAt(target, arObjectsParts.transform.up);
+                             if (arObjectsParts != null) arObjectsParts.transform.LookAt(target, arObjectsParts.transform.up);
                          }
-                         arObjectsParts.transform.parent = anchor.transform;
+                         if (arObjectsParts != null) arObjectsParts.transform.parent = anchor.transform;
 
 
                          if ((hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
@@ -98,11 +98,11 @@ public class MSeed_SC : MonoBehaviour
                          if (showParts == "true")
                          {
                              arObjects.SetActive(false);
-                             arObjectsParts.SetActive(true);
+                             if (arObjectsParts != null) arObjectsParts.SetActive(true);
                          }
                          else
                          {
-                             arObjectsParts.SetActive(false);
+                             if (arObjectsParts != null) arObjectsParts.SetActive(false);
                              arObjects.SetActive(true);
                          }
                      }
@@ -115,7 +115,7 @@ public class MSeed_SC : MonoBehaviour
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")
                     {
-                        initialScale = arObjectsParts.transform.localScale;
+                        if (arObjectsParts != null) initialScale = arObjectsParts.transform.localScale;
                     }
                     else
                     {
@@ -128,7 +128,7 @@ public class MSeed_SC : MonoBehaviour
                     var scaleFactor = currentFingersDistance / initialFingersDistance;
                     if (showParts == "true")
                     {
-                        arObjectsParts.transform.localScale = initialScale * scaleFactor;
+                        if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * scaleFactor;
                     }
                     else
                     {
@@ -139,11 +139,11 @@ public class MSeed_SC : MonoBehaviour
             if (showParts == "true")
             {
                 arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
+                if (arObjectsParts != null) arObjectsParts.SetActive(true);
             }
             else
             {
-                arObjectsParts.SetActive(false);
+                if (arObjectsParts != null) arObjectsParts.SetActive(false);
                 arObjects.SetActive(true);
             }
             if (sureDelete == "Yes")
@@ -165,7 +165,7 @@ public class MSeed_SC : MonoBehaviour
             if (jssonScale != 0)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
 
             Plane plane = new Plane(Vector3.up, transform.position);
@@ -212,17 +212,17 @@ public class MSeed_SC : MonoBehaviour
 
                     Vector3 targetnn = m_firstPersonCamera.transform.position;
                     targetnn.y = hitPose.position.y;
-                    arObjectsParts.transform.LookAt(targetnn, arObjectsParts.transform.up);
+                    if (arObjectsParts != null) arObjectsParts.transform.LookAt(targetnn, arObjectsParts.transform.up);
 
-                    arObjectsParts.transform.parent = anchor.transform;
+                    if (arObjectsParts != null) arObjectsParts.transform.parent = anchor.transform;
                     if (showParts == "true")
                     {
                         arObjects.SetActive(false);
-                        arObjectsParts.SetActive(true);
+                        if (arObjectsParts != null) arObjectsParts.SetActive(true);
                     }
                     else
                     {
-                        arObjectsParts.SetActive(false);
+                        if (arObjectsParts != null) arObjectsParts.SetActive(false);
                         arObjects.SetActive(true);
                     }
                 }
@@ -234,7 +234,7 @@ public class MSeed_SC : MonoBehaviour
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")
                     {
-                        initialScale = arObjectsParts.transform.localScale;
+                        if (arObjectsParts != null) initialScale = arObjectsParts.transform.localScale;
                     }
                     else
                     {
@@ -247,7 +247,7 @@ public class MSeed_SC : MonoBehaviour
                     var scaleFactor = currentFingersDistance / initialFingersDistance;
                     if (showParts == "true")
                     {
-                        arObjectsParts.transform.localScale = initialScale * scaleFactor;
+                        if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * scaleFactor;
                     }
                     else
                     {
@@ -258,11 +258,11 @@ public class MSeed_SC : MonoBehaviour
             if (showParts == "true")
             {
                 arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
+                if (arObjectsParts != null) arObjectsParts.SetActive(true);
             }
             else
             {
-                arObjectsParts.SetActive(false);
+                if (arObjectsParts != null) arObjectsParts.SetActive(false);
                 arObjects.SetActive(true);
             }
             if (sureDelete == "Yes")

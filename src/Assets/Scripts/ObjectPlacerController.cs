@@ -117,7 +117,7 @@ public class ObjectPlacerController : MonoBehaviour
             if(jssonScale != 0)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
             Session.GetTrackables<TrackedPlane>(m_NewPlanes, TrackableQueryFilter.New);
 
@@ -237,9 +237,10 @@ public class ObjectPlacerController : MonoBehaviour
                                 arObjectsParts = Instantiate(tomatostem_mview_parts, hit.Pose.position, hit.Pose.rotation);
                                 break;
                             case "mangofruit":
-                                if (arObjects != null)
+                                if (arObjects != null || arObjectsParts != null)
                                 {
                                     Destroy(arObjects);
+                                    Destroy(arObjectsParts);
                                 }
                                 arObjects = Instantiate(mangofruit, hit.Pose.position, hit.Pose.rotation);
                                 break;
@@ -385,16 +386,18 @@ public class ObjectPlacerController : MonoBehaviour
                                 arObjectsParts = Instantiate(tissue_parts, hit.Pose.position, hit.Pose.rotation);
                                 break;
                             case "skeletolmuscle":
-                                if (arObjects != null)
+                                if (arObjects != null || arObjectsParts != null)
                                 {
                                     Destroy(arObjects);
+                                    Destroy(arObjectsParts);
                                 }
                                 arObjects = Instantiate(skeletolmuscle, hit.Pose.position, hit.Pose.rotation);
                                 break;
                             case "cardiacmuscle":
-                                if (arObjects != null)
+                                if (arObjects != null || arObjectsParts != null)
                                 {
                                     Destroy(arObjects);
+                                    Destroy(arObjectsParts);
                                 }
                                 arObjects = Instantiate(cardiacmuscle, hit.Pose.position, hit.Pose.rotation);
                                 break;
@@ -700,11 +703,11 @@ public class ObjectPlacerController : MonoBehaviour
                         {
                             var cameraPosition = m_firstPersonCamera.transform.position;
                             cameraPosition.y = hit.Pose.position.y;
-                            arObjectsParts.transform.LookAt(cameraPosition, arObjectsParts.transform.up);
+                            if (arObjectsParts != null) arObjectsParts.transform.LookAt(cameraPosition, arObjectsParts.transform.up);
                         }
 
                         // Make game object a child of the anchor.
-                        arObjectsParts.transform.parent = anchor.transform;
+                        if (arObjectsParts != null) arObjectsParts.transform.parent = anchor.transform;
 
                         if ((hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
                         {
@@ -719,11 +722,11 @@ public class ObjectPlacerController : MonoBehaviour
                         if (showParts == "true")
                         {
                             arObjects.SetActive(false);
-                            arObjectsParts.SetActive(true);
+                            if (arObjectsParts != null) arObjectsParts.SetActive(true);
                         }
                         else
                         {
-                            arObjectsParts.SetActive(false);
+                            if (arObjectsParts != null) arObjectsParts.SetActive(false);
                             arObjects.SetActive(true);
                         }
                     }
@@ -740,7 +743,7 @@ public class ObjectPlacerController : MonoBehaviour
                             initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                             if (showParts == "true")
                             {
-                                initialScale = arObjectsParts.transform.localScale;
+                                if (arObjectsParts != null) initialScale = arObjectsParts.transform.localScale;
                             }
                             else
                             {
@@ -754,7 +757,7 @@ public class ObjectPlacerController : MonoBehaviour
 
                             if (showParts == "true")
                             {
-                                arObjectsParts.transform.localScale = initialScale * scaleFactor;
+                                if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * scaleFactor;
                             }
                             else
                             {
@@ -769,11 +772,11 @@ public class ObjectPlacerController : MonoBehaviour
             if (showParts == "true")
             {
                 arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
+                if (arObjectsParts != null) arObjectsParts.SetActive(true);
             }
             else
             {
-                arObjectsParts.SetActive(false);
+                if (arObjectsParts != null) arObjectsParts.SetActive(false);
                 arObjects.SetActive(true);
             }
 
@@ -798,7 +801,7 @@ public class ObjectPlacerController : MonoBehaviour
             if (jssonScale != 0)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
 
             Plane plane = new Plane(Vector3.up, transform.position);
@@ -909,9 +912,10 @@ public class ObjectPlacerController : MonoBehaviour
                             arObjectsParts = Instantiate(tomatostem_mview_parts, pose.position, pose.rotation);
                             break;
                         case "mangofruit":
-                            if (arObjects != null)
+                            if (arObjects != null || arObjectsParts != null)
                             {
                                 Destroy(arObjects);
+                                Destroy(arObjectsParts);
                             }
                             arObjects = Instantiate(mangofruit, pose.position, pose.rotation);
                             break;
@@ -1057,16 +1061,18 @@ public class ObjectPlacerController : MonoBehaviour
                             arObjectsParts = Instantiate(tissue_parts, pose.position, pose.rotation);
                             break;
                         case "skeletolmuscle":
-                            if (arObjects != null)
+                            if (arObjects != null || arObjectsParts != null)
                             {
                                 Destroy(arObjects);
+                                Destroy(arObjectsParts);
                             }
                             arObjects = Instantiate(skeletolmuscle, pose.position, pose.rotation);
                             break;
                         case "cardiacmuscle":
-                            if (arObjects != null)
+                            if (arObjects != null || arObjectsParts != null)
                             {
                                 Destroy(arObjects);
+                                Destroy(arObjectsParts);
                             }
                             arObjects = Instantiate(cardiacmuscle, pose.position, pose.rotation);
                             break;
@@ -1377,18 +1383,18 @@ public class ObjectPlacerController : MonoBehaviour
 
                     var cameraPositionParts = m_firstPersonCamera.transform.position;
                     cameraPositionParts.y = pose.position.y;
-                    arObjectsParts.transform.LookAt(cameraPositionParts, arObjectsParts.transform.up);
+                    if (arObjectsParts != null) arObjectsParts.transform.LookAt(cameraPositionParts, arObjectsParts.transform.up);
                     // Make game object a child of the anchor.
-                    arObjectsParts.transform.parent = anchor.transform;
+                    if (arObjectsParts != null) arObjectsParts.transform.parent = anchor.transform;
 
                     if (showParts == "true")
                     {
                         arObjects.SetActive(false);
-                        arObjectsParts.SetActive(true);
+                        if (arObjectsParts != null) arObjectsParts.SetActive(true);
                     }
                     else
                     {
-                        arObjectsParts.SetActive(false);
+                        if (arObjectsParts != null) arObjectsParts.SetActive(false);
                         arObjects.SetActive(true);
                     }
                 }
@@ -1404,7 +1410,7 @@ public class ObjectPlacerController : MonoBehaviour
                             initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                             if (showParts == "true")
                             {
-                                initialScale = arObjectsParts.transform.localScale;
+                                if (arObjectsParts != null) initialScale = arObjectsParts.transform.localScale;
                             }
                             else
                             {
@@ -1418,7 +1424,7 @@ public class ObjectPlacerController : MonoBehaviour
 
                             if (showParts == "true")
                             {
-                                arObjectsParts.transform.localScale = initialScale * scaleFactor;
+                                if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * scaleFactor;
                             }
                             else
                             {
@@ -1432,11 +1438,11 @@ public class ObjectPlacerController : MonoBehaviour
             if (showParts == "true")
             {
                 arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
+                if (arObjectsParts != null) arObjectsParts.SetActive(true);
             }
             else
             {
-                arObjectsParts.SetActive(false);
+                if (arObjectsParts != null) arObjectsParts.SetActive(false);
                 arObjects.SetActive(true);
             }
 

@@ -55,7 +55,7 @@ public class SkeltolMuscle_SC : MonoBehaviour
             if (jssonScale != 0)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
 
             Session.GetTrackables<TrackedPlane>(m_NewPlanes, TrackableQueryFilter.New);
@@ -88,9 +88,10 @@ public class SkeltolMuscle_SC : MonoBehaviour
                         {
                             case "skeletolmuscle":
 
-                                if (arObjects != null)
+                                if (arObjects != null || arObjectsParts != null)
                                 {
                                     Destroy(arObjects);
+                                    Destroy(arObjectsParts);
                                 }
 
                                 arObjects = Instantiate(skeletolmuscle, hit.Pose.position, hit.Pose.rotation);
@@ -99,9 +100,10 @@ public class SkeltolMuscle_SC : MonoBehaviour
 
                             case "cardiacmuscle":
 
-                                if (arObjects != null)
+                                if (arObjects != null || arObjectsParts != null)
                                 {
                                     Destroy(arObjects);
+                                    Destroy(arObjectsParts);
                                 }
 
                                 arObjects = Instantiate(cardiacmuscle, hit.Pose.position, hit.Pose.rotation);
@@ -129,10 +131,10 @@ public class SkeltolMuscle_SC : MonoBehaviour
                         {
                             Vector3 camPos = m_firstPersonCamera.transform.position;
                             camPos.y = hit.Pose.position.y;
-                            arObjectsParts.transform.LookAt(camPos, arObjectsParts.transform.up);
+                            if (arObjectsParts != null) arObjectsParts.transform.LookAt(camPos, arObjectsParts.transform.up);
                         }
 
-                        arObjectsParts.transform.parent = anchor.transform;
+                        if (arObjectsParts != null) arObjectsParts.transform.parent = anchor.transform;
 
                         if ((hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
                         {
@@ -146,11 +148,11 @@ public class SkeltolMuscle_SC : MonoBehaviour
                         if (showParts == "true")
                         {
                             arObjects.SetActive(false);
-                            arObjectsParts.SetActive(true);
+                            if (arObjectsParts != null) arObjectsParts.SetActive(true);
                         }
                         else
                         {
-                            arObjectsParts.SetActive(false);
+                            if (arObjectsParts != null) arObjectsParts.SetActive(false);
                             arObjects.SetActive(true);
                         }
                     }
@@ -165,7 +167,7 @@ public class SkeltolMuscle_SC : MonoBehaviour
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")
                     {
-                        initialScale = arObjectsParts.transform.localScale;
+                        if (arObjectsParts != null) initialScale = arObjectsParts.transform.localScale;
                     }
                     else
                     {
@@ -179,7 +181,7 @@ public class SkeltolMuscle_SC : MonoBehaviour
                     var scaleFactor = currentFigersDistance / initialFingersDistance;
                     if (showParts == "true")
                     {
-                        arObjectsParts.transform.localScale = initialScale * scaleFactor;
+                        if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * scaleFactor;
                     }
                     else
                     {
@@ -221,7 +223,7 @@ public class SkeltolMuscle_SC : MonoBehaviour
             if (jssonScale != 0)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
 
             Plane plane = new Plane(Vector3.up, transform.position);
@@ -245,18 +247,20 @@ public class SkeltolMuscle_SC : MonoBehaviour
                     switch (modelname)
                     {
                         case "skeletolmuscle":
-                            if (arObjects != null)
+                            if (arObjects != null || arObjectsParts != null)
                             {
                                 Destroy(arObjects);
+                                Destroy(arObjectsParts);
                             }
                             arObjects = Instantiate(skeletolmuscle, pose.position, pose.rotation);
 
                             break;
 
                         case "cardiacmuscle":
-                            if (arObjects != null)
+                            if (arObjects != null || arObjectsParts != null)
                             {
                                 Destroy(arObjects);
+                                Destroy(arObjectsParts);
                             }
                             arObjects = Instantiate(cardiacmuscle, pose.position, pose.rotation);
 
@@ -284,17 +288,17 @@ public class SkeltolMuscle_SC : MonoBehaviour
 
                     Vector3 camPos2 = m_firstPersonCamera.transform.position;
                     camPos2.y = pose.position.y;
-                    arObjectsParts.transform.LookAt(camPos2, arObjectsParts.transform.up);
-                    arObjectsParts.transform.parent = anchor.transform;
+                    if (arObjectsParts != null) arObjectsParts.transform.LookAt(camPos2, arObjectsParts.transform.up);
+                    if (arObjectsParts != null) arObjectsParts.transform.parent = anchor.transform;
 
                     if (showParts == "true")
                     {
                         arObjects.SetActive(false);
-                        arObjectsParts.SetActive(true);
+                        if (arObjectsParts != null) arObjectsParts.SetActive(true);
                     }
                     else
                     {
-                        arObjectsParts.SetActive(false);
+                        if (arObjectsParts != null) arObjectsParts.SetActive(false);
                         arObjects.SetActive(true);
                     }
                 }
@@ -307,7 +311,7 @@ public class SkeltolMuscle_SC : MonoBehaviour
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")
                     {
-                        initialScale = arObjectsParts.transform.localScale;
+                        if (arObjectsParts != null) initialScale = arObjectsParts.transform.localScale;
                     }
                     else
                     {
@@ -321,7 +325,7 @@ public class SkeltolMuscle_SC : MonoBehaviour
                     var scaleFactor = currentFigersDistance / initialFingersDistance;
                     if (showParts == "true")
                     {
-                        arObjectsParts.transform.localScale = initialScale * scaleFactor;
+                        if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * scaleFactor;
                     }
                     else
                     {
