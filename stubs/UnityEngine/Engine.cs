@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 30f;
+        private const float FrameTime = 1f / 30f;
 
         internal static readonly List<GameObject> s_objects = new List<GameObject>();
         internal static readonly List<(MonoBehaviour script, string method, double time)> s_invokes = new List<(MonoBehaviour, string, double)>();
