@@ -171,6 +171,7 @@ namespace GoogleARCore
     }
 }
 
+// Named by the scripts only in using lines.
 namespace GoogleARCoreInternal
 {
     internal static class Placeholder

@@ -1,4 +1,4 @@
-// Stand-in for Unity namespaces that the scripts name only in using lines.
+// Stand-in for Unity, written for this project: the namespaces that the scripts name only in using lines.
 namespace UnityEngine.UI
 {
     internal static class Placeholder
