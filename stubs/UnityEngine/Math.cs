@@ -101,24 +101,18 @@ namespace UnityEngine
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-                a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+            return From(a.ToNumerics() * b.ToNumerics());
         }
 
-        // Rotates the vector: v' = v + 2w (u x v) + 2 u x (u x v), with u the vector part.
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
-            var u = new Vector3(q.x, q.y, q.z);
-            Vector3 t = Vector3.Cross(u, v) * 2f;
-            return v + t * q.w + Vector3.Cross(u, t);
+            System.Numerics.Vector3 rotated = System.Numerics.Vector3.Transform(new System.Numerics.Vector3(v.x, v.y, v.z), q.ToNumerics());
+            return new Vector3(rotated.X, rotated.Y, rotated.Z);
         }
 
         internal static Quaternion Inverse(Quaternion q)
         {
-            return new Quaternion(-q.x, -q.y, -q.z, q.w);
+            return From(System.Numerics.Quaternion.Inverse(q.ToNumerics()));
         }
 
         // The rotation whose forward (z) axis is along forward and whose up (y) axis is nearest to upwards.
@@ -127,25 +121,18 @@ namespace UnityEngine
             Vector3 f = forward.normalized;
             Vector3 r = Vector3.Cross(upwards, f).normalized;
             Vector3 u = Vector3.Cross(f, r);
-            // Rotation matrix with columns r, u, f, turned into a quaternion.
-            float trace = r.x + u.y + f.z;
-            if (trace > 0f)
-            {
-                float s = (float)Math.Sqrt(trace + 1f) * 2f;
-                return new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, s / 4f);
-            }
-            if (r.x > u.y && r.x > f.z)
-            {
-                float s = (float)Math.Sqrt(1f + r.x - u.y - f.z) * 2f;
-                return new Quaternion(s / 4f, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s);
-            }
-            if (u.y > f.z)
-            {
-                float s = (float)Math.Sqrt(1f + u.y - r.x - f.z) * 2f;
-                return new Quaternion((u.x + r.y) / s, s / 4f, (f.y + u.z) / s, (f.x - r.z) / s);
-            }
-            float t = (float)Math.Sqrt(1f + f.z - r.x - u.y) * 2f;
-            return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, t / 4f, (r.y - u.x) / t);
+            var axes = new System.Numerics.Matrix4x4(r.x, r.y, r.z, 0f, u.x, u.y, u.z, 0f, f.x, f.y, f.z, 0f, 0f, 0f, 0f, 1f);
+            return From(System.Numerics.Quaternion.CreateFromRotationMatrix(axes));
+        }
+
+        private System.Numerics.Quaternion ToNumerics()
+        {
+            return new System.Numerics.Quaternion(x, y, z, w);
+        }
+
+        private static Quaternion From(System.Numerics.Quaternion q)
+        {
+            return new Quaternion(q.X, q.Y, q.Z, q.W);
         }
     }
 
