@@ -76,7 +76,8 @@ public static class Program
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
-    // Runs a frame and prints its log and the scene's objects, these only when they changed.
+    // Runs a frame and prints its log and the scene's objects, these only when they changed; an object with a
+    // Renderer says whether it is drawn, and its mesh's vertices.
     private static void RunFrame()
     {
         Engine.RunFrame();
@@ -89,13 +90,15 @@ public static class Program
         Engine.Log.Clear();
 
         string scene = string.Join(Environment.NewLine, Engine.SceneObjects.Select(o => string.Format(
-            "  {0} {1} at {2} facing {3} scale {4}{5}",
+            "  {0} {1} at {2} facing {3} scale {4}{5}{6}",
             o.name,
             o.activeSelf ? "active" : "inactive",
             o.transform.position,
             o.transform.rotation * new Vector3(0f, 0f, 1f),
             o.transform.localScale,
-            o.transform.parent == null ? string.Empty : " under " + o.transform.parent.gameObject.name)));
+            o.transform.parent == null ? string.Empty : " under " + o.transform.parent.gameObject.name,
+            o.GetComponent<Renderer>() == null ? string.Empty : (o.GetComponent<Renderer>().enabled ? ", drawn" : ", hidden")
+                + string.Concat((o.GetComponent<MeshFilter>() == null ? new Vector3[0] : o.GetComponent<MeshFilter>().mesh.vertices).Select(v => " " + v)))));
         if (scene != s_lastScene)
         {
             Console.WriteLine(scene);
