@@ -43,7 +43,7 @@ public class Lympatic_SC : MonoBehaviour
         _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
-            if (jssonScale != 0f)
+            if (jssonScale != 0f && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -132,15 +132,18 @@ public class Lympatic_SC : MonoBehaviour
                     }
                 }
             }
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
             if (sureDelete == "Yes")
             {
@@ -159,7 +162,7 @@ public class Lympatic_SC : MonoBehaviour
         else
         {
             OnTogglePlanes(false);
-            if (jssonScale != 0f)
+            if (jssonScale != 0f && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -238,15 +241,18 @@ public class Lympatic_SC : MonoBehaviour
                     }
                 }
             }
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
             if (sureDelete == "Yes")
             {

@@ -44,7 +44,7 @@ public class MangoFruit_SC : MonoBehaviour
         _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
-            if (jssonScale != 0f)
+            if (jssonScale != 0f && arObjects != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -141,15 +141,18 @@ public class MangoFruit_SC : MonoBehaviour
                     }
                 }
             }
-            if (showParts == "true")
+            if (arObjects != null)
             {
-                arObjects.SetActive(false);
-                if (arObjectsParts != null) arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                if (arObjectsParts != null) arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    if (arObjectsParts != null) arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    if (arObjectsParts != null) arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
             if (sureDelete == "Yes")
             {
@@ -168,7 +171,7 @@ public class MangoFruit_SC : MonoBehaviour
         else
         {
             OnTogglePlanes(false);
-            if (jssonScale != 0f)
+            if (jssonScale != 0f && arObjects != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -255,15 +258,18 @@ public class MangoFruit_SC : MonoBehaviour
                     }
                 }
             }
-            if (showParts == "true")
+            if (arObjects != null)
             {
-                arObjects.SetActive(false);
-                if (arObjectsParts != null) arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                if (arObjectsParts != null) arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    if (arObjectsParts != null) arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    if (arObjectsParts != null) arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
             if (sureDelete == "Yes")
             {

@@ -36,7 +36,7 @@ public class MonocotPlant_SC : MonoBehaviour
         _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
-            if (jssonScale != 0) {
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null) {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
@@ -131,15 +131,18 @@ public class MonocotPlant_SC : MonoBehaviour
                     }
                 }
             }
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
             if (sureDelete == "Yes")
             {
@@ -157,7 +160,7 @@ public class MonocotPlant_SC : MonoBehaviour
         else
         {
             OnTogglePlanes(false);
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -247,15 +250,18 @@ public class MonocotPlant_SC : MonoBehaviour
                 }
             }
             
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else 
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else 
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
             if(sureDelete == "Yes")
             {

@@ -62,7 +62,7 @@ public class RSB_SC : MonoBehaviour {
         {
 
 
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -230,7 +230,7 @@ public class RSB_SC : MonoBehaviour {
         {
             OnTogglePlanes(false);
 
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);

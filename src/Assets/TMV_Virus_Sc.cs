@@ -61,7 +61,7 @@ public class TMV_Virus_Sc : MonoBehaviour
         
         if (planeEnabled == "true")
         {
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
@@ -169,15 +169,18 @@ public class TMV_Virus_Sc : MonoBehaviour
                 }
             }
 
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if (sureDelete == "Yes")
@@ -196,7 +199,7 @@ public class TMV_Virus_Sc : MonoBehaviour
         else
         {
             OnTogglePlanes(false);
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
@@ -291,15 +294,18 @@ public class TMV_Virus_Sc : MonoBehaviour
                 }
             }
 
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if (sureDelete == "Yes")

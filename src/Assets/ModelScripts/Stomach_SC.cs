@@ -35,7 +35,7 @@ public class Stomach_SC : MonoBehaviour
         #region Planes
         if (planeEnabled == "true")
         {
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -147,15 +147,18 @@ public class Stomach_SC : MonoBehaviour
 
                 }
             }
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if (sureDelete == "Yes")
@@ -177,7 +180,7 @@ public class Stomach_SC : MonoBehaviour
         else
         {
             OnTogglePlanes(false);
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -278,15 +281,18 @@ public class Stomach_SC : MonoBehaviour
                     }
                 }
             }
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if (sureDelete == "Yes")

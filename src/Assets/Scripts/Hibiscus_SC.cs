@@ -41,7 +41,7 @@ public class Hibiscus_SC : MonoBehaviour
         _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
-            if (jssonScale != 0f)
+            if (jssonScale != 0f && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -157,15 +157,18 @@ public class Hibiscus_SC : MonoBehaviour
                 }
             }
 
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if (sureDelete == "Yes")
@@ -187,7 +190,7 @@ public class Hibiscus_SC : MonoBehaviour
             OnTogglePlanes(false);
 
 
-            if (jssonScale != 0f)
+            if (jssonScale != 0f && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -289,15 +292,18 @@ public class Hibiscus_SC : MonoBehaviour
             }
 
 
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if (sureDelete == "Yes")

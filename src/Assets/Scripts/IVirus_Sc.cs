@@ -58,7 +58,7 @@ public class IVirus_Sc : MonoBehaviour
 
         if (planeEnabled == "true")
         {
-            if (jssonScale != 0f)
+            if (jssonScale != 0f && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -165,15 +165,18 @@ public class IVirus_Sc : MonoBehaviour
                 }
             }
 
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if (sureDelete == "Yes")
@@ -195,7 +198,7 @@ public class IVirus_Sc : MonoBehaviour
             OnTogglePlanes(false);
 
 
-            if (jssonScale != 0f)
+            if (jssonScale != 0f && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -288,15 +291,18 @@ public class IVirus_Sc : MonoBehaviour
             }
 
 
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if (sureDelete == "Yes")

@@ -34,7 +34,7 @@ public class MSeed_SC : MonoBehaviour
         _QuitOnConnectionErrors();
         if (planeEnabled == "true")
        {
-             if (jssonScale != 0)
+             if (jssonScale != 0 && arObjects != null)
              {
                  arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                  if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -136,15 +136,18 @@ public class MSeed_SC : MonoBehaviour
                     }
                 }
             }
-            if (showParts == "true")
+            if (arObjects != null)
             {
-                arObjects.SetActive(false);
-                if (arObjectsParts != null) arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                if (arObjectsParts != null) arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    if (arObjectsParts != null) arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    if (arObjectsParts != null) arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
             if (sureDelete == "Yes")
             {
@@ -162,7 +165,7 @@ public class MSeed_SC : MonoBehaviour
         else
         {
             OnTogglePlanes(false);
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -255,15 +258,18 @@ public class MSeed_SC : MonoBehaviour
                     }
                 }
             }
-            if (showParts == "true")
+            if (arObjects != null)
             {
-                arObjects.SetActive(false);
-                if (arObjectsParts != null) arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                if (arObjectsParts != null) arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    if (arObjectsParts != null) arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    if (arObjectsParts != null) arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
             if (sureDelete == "Yes")
             {

@@ -114,7 +114,7 @@ public class ObjectPlacerController : MonoBehaviour
 
         if(planeEnabled == "true")
         {
-            if(jssonScale != 0)
+            if(jssonScale != 0 && arObjects != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -769,15 +769,18 @@ public class ObjectPlacerController : MonoBehaviour
 
             }
 
-            if (showParts == "true")
+            if (arObjects != null)
             {
-                arObjects.SetActive(false);
-                if (arObjectsParts != null) arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                if (arObjectsParts != null) arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    if (arObjectsParts != null) arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    if (arObjectsParts != null) arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if(sureDelete == "Yes")
@@ -798,7 +801,7 @@ public class ObjectPlacerController : MonoBehaviour
         else
         {
             OnTogglePlanes(false);
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 if (arObjectsParts != null) arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -1435,15 +1438,18 @@ public class ObjectPlacerController : MonoBehaviour
                 }
             }
 
-            if (showParts == "true")
+            if (arObjects != null)
             {
-                arObjects.SetActive(false);
-                if (arObjectsParts != null) arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                if (arObjectsParts != null) arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    if (arObjectsParts != null) arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    if (arObjectsParts != null) arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             if (sureDelete == "Yes")

@@ -45,7 +45,7 @@ public class TomatoRoot_SC : MonoBehaviour
         if (planeEnabled == "true")
         {
              
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
@@ -160,15 +160,18 @@ public class TomatoRoot_SC : MonoBehaviour
             }
             ////////////////////////////////// To Enable Scaling option end here ////////////////////////////////////////
 
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             ///////////////////// To Delete Object Here ////////////////////
@@ -194,7 +197,7 @@ public class TomatoRoot_SC : MonoBehaviour
         {
             OnTogglePlanes(false);
 
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
@@ -300,15 +303,18 @@ public class TomatoRoot_SC : MonoBehaviour
                 }
             }
             ////////////////////////////////// To Enable Scaling option end here ////////////////////////////////////////
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             ///////////////////// To Delete Object Here ////////////////////

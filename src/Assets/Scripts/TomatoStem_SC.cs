@@ -44,7 +44,7 @@ public class TomatoStem_SC : MonoBehaviour
         //////////////////////////////////////////// AR Mode Here ///////////////////////////////////////////////////
         if (planeEnabled == "true")
         {
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
@@ -159,15 +159,18 @@ public class TomatoStem_SC : MonoBehaviour
                 }
             }
             ////////////////////////////////// To Enable Scaling option end here ////////////////////////////////////////
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             ///////////////////// To Delete Object Here ////////////////////
@@ -193,7 +196,7 @@ public class TomatoStem_SC : MonoBehaviour
         {
             OnTogglePlanes(false);
 
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
@@ -297,15 +300,18 @@ public class TomatoStem_SC : MonoBehaviour
                 }
             }
             ////////////////////////////////// To Enable Scaling option end here ////////////////////////////////////////
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
+                }
             }
 
             ///////////////////// To Delete Object Here ////////////////////

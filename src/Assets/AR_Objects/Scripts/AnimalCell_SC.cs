@@ -39,7 +39,7 @@ public class AnimalCell_SC : MonoBehaviour
         _QuitOnConnectionErrors();
         if (planeEnabled == "true")
         {
-            if(jssonScale != 0)
+            if(jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -222,7 +222,7 @@ public class AnimalCell_SC : MonoBehaviour
             // calling of no plane detector shader
             OnTogglePlanes(false);
 
-            if (jssonScale != 0)
+            if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);

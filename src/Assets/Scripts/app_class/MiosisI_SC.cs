@@ -42,7 +42,7 @@ public class MiosisI_SC : MonoBehaviour
 
         if (planeEnabled == "true")
         {
-            if (jssonScale != 0.0f)
+            if (jssonScale != 0.0f && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -165,16 +165,19 @@ public class MiosisI_SC : MonoBehaviour
                 }
             }
 
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                if (showParts == "true")
+                {
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
 
+                }
             }
 
           if(sureDelete == "Yes"){
@@ -199,7 +202,7 @@ public class MiosisI_SC : MonoBehaviour
         else
         {
             OnTogglePlanes(false);
-			if (jssonScale != 0.0f)
+			if (jssonScale != 0.0f && arObjects != null && arObjectsParts != null)
             {
                 arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
                 arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
@@ -318,20 +321,23 @@ public class MiosisI_SC : MonoBehaviour
             }
 
 
-            if (showParts == "true")
+            if (arObjects != null && arObjectsParts != null)
             {
+                if (showParts == "true")
+                {
 
-                arObjects.SetActive(false);
-                arObjectsParts.SetActive(true);
+                    arObjects.SetActive(false);
+                    arObjectsParts.SetActive(true);
 
-            }
-            else
-            {
-                arObjectsParts.SetActive(false);
-                arObjects.SetActive(true);
+                }
+                else
+                {
+                    arObjectsParts.SetActive(false);
+                    arObjects.SetActive(true);
 
 
 
+                }
             }
              if (sureDelete == "Yes")
             {
