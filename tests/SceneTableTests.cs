@@ -138,4 +138,32 @@ public class SceneTableTests
         Engine.RunFrame();
         Assert.Empty(Host.Clones());
     }
+
+    [Theory]
+    [MemberData(nameof(ScenesInBothModes))]
+    public void ScaleStepsWaitForAModelAndAPinchStartsWhenTheSecondFingerLands(string sceneName, bool planeMode)
+    {
+        Type controllerType = Scenes.ArScenes[sceneName];
+        string model = s_models[controllerType].Split(' ')[0];
+        GameObject controller = planeMode ? Host.OpenWithPlane(sceneName) : Host.Open(sceneName);
+        controller.SendMessage("ChangeScale", "0.1");
+        Engine.RunFrame();
+        controller.SendMessage("ChangeModel", model);
+        Host.Tap(Host.FloorTap);
+        controller.SendMessage("ChangeScale", "0");
+        GameObject placed = Host.Find((s_prefabs.TryGetValue(model, out string field) ? field : model) + "(Clone)");
+        Assert.NotNull(placed);
+
+        controller.SendMessage("ZoomObject", "Yes");
+        Host.Touch(TouchPhase.Began, new Vector2(440f, 600f));
+        Input.SetTouches(new Touch { position = new Vector2(440f, 600f), phase = TouchPhase.Moved }, new Touch { position = new Vector2(640f, 600f), phase = TouchPhase.Began });
+        Engine.RunFrame();
+        Host.Touch(TouchPhase.Moved, new Vector2(340f, 600f), new Vector2(740f, 600f));
+        Assert.Equal(2f, placed.transform.localScale.x, 3);
+
+        controller.SendMessage("DeleteObject", "Yes");
+        Host.Frames(2);
+        Assert.Empty(Host.Clones());
+        Assert.Empty(Host.Errors());
+    }
 }

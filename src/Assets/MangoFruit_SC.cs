@@ -116,7 +116,7 @@ public class MangoFruit_SC : MonoBehaviour
             }
             if (Input.touchCount == 2 && zoomEnabled == true)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")
@@ -233,7 +233,7 @@ public class MangoFruit_SC : MonoBehaviour
             }
             if (Input.touchCount == 2 && zoomEnabled == true)
             {
-                if (touch.phase == TouchPhase.Began)
+                if (touch.phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")

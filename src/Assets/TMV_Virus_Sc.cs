@@ -142,7 +142,7 @@ public class TMV_Virus_Sc : MonoBehaviour
 
             if (Input.touchCount == 2 && zoomEnabled)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")
@@ -266,7 +266,7 @@ public class TMV_Virus_Sc : MonoBehaviour
 
             if (Input.touchCount == 2 && zoomEnabled)
             {
-                if (touch.phase == TouchPhase.Began)
+                if (touch.phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")

@@ -121,7 +121,7 @@ public class TomatoLeaf_SC : MonoBehaviour
 
             if (Input.touchCount == 2 && zoomEnabled)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")
@@ -251,7 +251,7 @@ public class TomatoLeaf_SC : MonoBehaviour
 
             if (Input.touchCount == 2 && zoomEnabled)
             {
-                if (touch.phase == TouchPhase.Began)
+                if (touch.phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     if (showParts == "true")

@@ -738,7 +738,7 @@ public class ObjectPlacerController : MonoBehaviour
                 switch(zoomEnabled)
                 {
                     case true:
-                        if (Input.GetTouch(0).phase == TouchPhase.Began)
+                        if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                         {
                             initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                             if (showParts == "true")
@@ -1408,7 +1408,7 @@ public class ObjectPlacerController : MonoBehaviour
                 switch(zoomEnabled)
                 {
                     case true:
-                        if (touch.phase == TouchPhase.Began)
+                        if (touch.phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                         {
                             initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                             if (showParts == "true")

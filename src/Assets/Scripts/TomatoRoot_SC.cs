@@ -128,7 +128,7 @@ public class TomatoRoot_SC : MonoBehaviour
             ////////////////////////////////// To Enable Scaling option start here ////////////////////////////////////////
             if (Input.touchCount == 2 && zoomEnabled)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position,
                     Input.touches[1].position);
@@ -272,7 +272,7 @@ public class TomatoRoot_SC : MonoBehaviour
             ////////////////////////////////// To Enable Scaling option start here ////////////////////////////////////////
             if (Input.touchCount == 2 && zoomEnabled)
             {
-                if (touch.phase == TouchPhase.Began)
+                if (touch.phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position,
                     Input.touches[1].position);

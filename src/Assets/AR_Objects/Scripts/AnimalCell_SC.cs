@@ -153,7 +153,7 @@ public class AnimalCell_SC : MonoBehaviour
                 if (zoomEnabled == true)
                 {
                     //Check if it's the start of a pinch  
-                    if (Input.GetTouch(0).phase == TouchPhase.Began)
+                    if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                     {
                         //store the distance and scal on the beginning           
                         initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
@@ -318,7 +318,7 @@ public class AnimalCell_SC : MonoBehaviour
                     if (zoomEnabled == true)
                     {
                         //Check if it's the start of a pinch  
-                        if (touch.phase == TouchPhase.Began)
+                        if (touch.phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                         {
                             //store the distance and scal on the beginning           
                             initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);

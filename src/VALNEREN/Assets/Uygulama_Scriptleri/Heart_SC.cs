@@ -155,7 +155,7 @@ public class Heart_SC : MonoBehaviour
             {
 
 
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
                 {
                     initialFingersDistance =
                         Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
@@ -311,7 +311,7 @@ public class Heart_SC : MonoBehaviour
             {
               
 
-                if ( touch.phase == TouchPhase.Began )
+                if ( touch.phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began )
                 {
                     initialFingersDistance =
                         Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
