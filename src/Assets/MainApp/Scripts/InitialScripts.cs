@@ -1,11 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public class InitialScripts : MonoBehaviour
 {
-    private static Dictionary<string, int> cx;
-
     string loadModelName = string.Empty;
     bool isLoadScene = true;
 
