@@ -80,8 +80,8 @@ public class Ear_SC : MonoBehaviour
                                             Destroy(arObjectsParts);
                                         }
                                         //obje oluştur
-                                        arObjects = (GameObject)Instantiate(ear, hit.Pose.position, hit.Pose.rotation);
-                                        arObjectsParts = (GameObject)Instantiate(ear_parts, hit.Pose.position, hit.Pose.rotation);
+                                        arObjects = Instantiate(ear, hit.Pose.position, hit.Pose.rotation);
+                                        arObjectsParts = Instantiate(ear_parts, hit.Pose.position, hit.Pose.rotation);
                                         break;
                                 }
 
@@ -215,8 +215,8 @@ public class Ear_SC : MonoBehaviour
                                         Destroy(arObjectsParts);
                                     }
                                     //obje oluştur
-                                    arObjects = (GameObject)Instantiate(ear, hitPose.position, hitPose.rotation);
-                                    arObjectsParts = (GameObject)Instantiate(ear_parts, hitPose.position, hitPose.rotation);
+                                    arObjects = Instantiate(ear, hitPose.position, hitPose.rotation);
+                                    arObjectsParts = Instantiate(ear_parts, hitPose.position, hitPose.rotation);
 
                                     break;
                             }

@@ -80,8 +80,8 @@ public class EukyorticCell_SC : MonoBehaviour
                                             Destroy(arObjectsParts);
                                         }
                                         //obje oluştur
-                                        arObjects = (GameObject)Instantiate(eukaryoticcell, hit.Pose.position, hit.Pose.rotation);
-                                        arObjectsParts = (GameObject)Instantiate(eukaryoticcell_parts, hit.Pose.position, hit.Pose.rotation);
+                                        arObjects = Instantiate(eukaryoticcell, hit.Pose.position, hit.Pose.rotation);
+                                        arObjectsParts = Instantiate(eukaryoticcell_parts, hit.Pose.position, hit.Pose.rotation);
                                         break;
                                 }
 
@@ -215,8 +215,8 @@ public class EukyorticCell_SC : MonoBehaviour
                                         Destroy(arObjectsParts);
                                     }
                                     //obje oluştur
-                                    arObjects = (GameObject)Instantiate(eukaryoticcell, hitPose.position, hitPose.rotation);
-                                    arObjectsParts = (GameObject)Instantiate(eukaryoticcell_parts, hitPose.position, hitPose.rotation);
+                                    arObjects = Instantiate(eukaryoticcell, hitPose.position, hitPose.rotation);
+                                    arObjectsParts = Instantiate(eukaryoticcell_parts, hitPose.position, hitPose.rotation);
 
                                     break;
                             }

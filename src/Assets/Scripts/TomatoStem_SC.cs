@@ -61,7 +61,7 @@ public class TomatoStem_SC : MonoBehaviour
             if (Input.touchCount > 0)
             {
                 // Raycast against the location the player touched to search for planes.
-                if ((touch = UnityEngine.Input.GetTouch(0)).phase == TouchPhase.Began && !zoomEnabled)
+                if ((touch = Input.GetTouch(0)).phase == TouchPhase.Began && !zoomEnabled)
                 {
                     TrackableHit hit;
                     TrackableHitFlags raycastFilter =
@@ -207,7 +207,7 @@ public class TomatoStem_SC : MonoBehaviour
             if (Input.touchCount > 0)
             {
                 // Raycast against the location the player touched to search for planes.
-                if ((touch = UnityEngine.Input.GetTouch(0)).phase == TouchPhase.Began && !zoomEnabled)
+                if ((touch = Input.GetTouch(0)).phase == TouchPhase.Began && !zoomEnabled)
                 {
                     
                     Ray ray = m_firstPersonCamera.ScreenPointToRay(Input.GetTouch(0).position);
