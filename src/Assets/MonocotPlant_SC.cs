@@ -52,13 +52,12 @@ public class MonocotPlant_SC : MonoBehaviour
             }
             if (Input.touchCount > 0)
             {
-                Touch touch;
-                this.touch = touch = Input.GetTouch(0);
+                touch = Input.GetTouch(0);
                 if (touch.phase == TouchPhase.Began && !zoomEnabled)
                 {
                     TrackableHit hit;
                     TrackableHitFlags filter = TrackableHitFlags.PlaneWithinPolygon | TrackableHitFlags.FeaturePointWithSurfaceNormal;
-                    if (Frame.Raycast(this.touch.position.x, this.touch.position.y, filter, out hit))
+                    if (Frame.Raycast(touch.position.x, touch.position.y, filter, out hit))
                     {
                         var anchor = hit.Trackable.CreateAnchor(hit.Pose);
                         switch (modelname)
@@ -69,8 +68,8 @@ public class MonocotPlant_SC : MonoBehaviour
                                     Destroy(arObjects);
                                     Destroy(arObjectsParts);
                                 }
-                                arObjects = Instantiate(monocotplant, new Vector3(hit.Pose.position.x, hit.Pose.position.y, hit.Pose.position.z), hit.Pose.rotation);
-                                arObjectsParts = Instantiate(monocotplant_parts, new Vector3(hit.Pose.position.x, hit.Pose.position.y, hit.Pose.position.z), hit.Pose.rotation);
+                                arObjects = Instantiate(monocotplant, hit.Pose.position, hit.Pose.rotation);
+                                arObjectsParts = Instantiate(monocotplant_parts, hit.Pose.position, hit.Pose.rotation);
                                 break;
                         }
                         if ((hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
@@ -168,8 +167,7 @@ public class MonocotPlant_SC : MonoBehaviour
             Plane plane = new Plane(Vector3.up, transform.position);
             if (Input.touchCount > 0)
             {
-                Touch touch;
-                this.touch = touch = Input.GetTouch(0);
+                touch = Input.GetTouch(0);
                 if (touch.phase == TouchPhase.Began && !zoomEnabled)
                 {
                     Ray ray = m_firstPersonCamera.ScreenPointToRay(Input.GetTouch(0).position);
@@ -190,8 +188,8 @@ public class MonocotPlant_SC : MonoBehaviour
                                 Destroy(arObjects);
                                 Destroy(arObjectsParts);
                             }
-                            arObjects = Instantiate(monocotplant, new Vector3(pose.position.x, pose.position.y, pose.position.z), pose.rotation);
-                            arObjectsParts = Instantiate(monocotplant_parts, new Vector3(pose.position.x, pose.position.y, pose.position.z), pose.rotation);
+                            arObjects = Instantiate(monocotplant, pose.position, pose.rotation);
+                            arObjectsParts = Instantiate(monocotplant_parts, pose.position, pose.rotation);
                             break;
                     }
 

@@ -46,8 +46,8 @@ public class Tissue_SC : MonoBehaviour
         {
             if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
-                arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
 
             }
             Session.GetTrackables<TrackedPlane>(m_NewPlanes, TrackableQueryFilter.New);
@@ -184,8 +184,8 @@ public class Tissue_SC : MonoBehaviour
             OnTogglePlanes(false);
             if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
-                arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
 
             }
             var plane = new Plane(Vector3.up, transform.position);

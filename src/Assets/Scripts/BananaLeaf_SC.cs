@@ -53,8 +53,7 @@ public class BananaLeaf_SC : MonoBehaviour
             if (Input.touchCount > 0)
             {
                 touch = Input.GetTouch(0);
-                var touch_calKur = touch;
-                if ((touch_calKur.phase == TouchPhase.Began) && !zoomEnabled)
+                if ((touch.phase == TouchPhase.Began) && !zoomEnabled)
                 {
                     TrackableHit hit;
                     TrackableHitFlags raycastFilter = TrackableHitFlags.PlaneWithinPolygon |
@@ -185,8 +184,7 @@ public class BananaLeaf_SC : MonoBehaviour
                 
                 touch = Input.GetTouch(0);
 
-                var touch_calKur = touch;
-                if ((touch_calKur.phase == TouchPhase.Began) && !zoomEnabled)
+                if ((touch.phase == TouchPhase.Began) && !zoomEnabled)
                 {
                     Ray ray = m_firstPersonCamera.ScreenPointToRay(Input.GetTouch(0).position);
                     float rayDistance = 0f;

@@ -47,8 +47,8 @@ public class TomatoRoot_SC : MonoBehaviour
              
             if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
-                arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
 
             Session.GetTrackables<TrackedPlane>(m_NewPlanes, TrackableQueryFilter.New);
@@ -199,8 +199,8 @@ public class TomatoRoot_SC : MonoBehaviour
 
             if (jssonScale != 0 && arObjects != null && arObjectsParts != null)
             {
-                arObjects.transform.localScale = arObjects.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
-                arObjectsParts.transform.localScale = arObjectsParts.transform.localScale + new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjects.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
+                arObjectsParts.transform.localScale += new Vector3(jssonScale, jssonScale, jssonScale);
             }
 
             // Create a plane (origin, normal)
