@@ -334,12 +334,12 @@ public class MangoFruit_SC : MonoBehaviour
     {
         GameObject[] tmp_PlaneObjects;
         tmp_PlaneObjects = GameObject.FindGameObjectsWithTag("plane");
-        foreach (GameObject x in tmp_PlaneObjects)
+        foreach (GameObject planeObject in tmp_PlaneObjects)
         {
-            var plane = x.GetComponent<Renderer>();
-            var planeViszual = x.GetComponent<ObjectPlaneVisualizer>();
-            plane.enabled = flag;
-            planeViszual.enabled = flag;
+            var planeRenderer = planeObject.GetComponent<Renderer>();
+            var planeVisualizer = planeObject.GetComponent<ObjectPlaneVisualizer>();
+            planeRenderer.enabled = flag;
+            planeVisualizer.enabled = flag;
         }
     }
 

@@ -323,13 +323,13 @@ public class Mitosis_SC : MonoBehaviour
     //Manages visibility of planes depending on value of flag received as parameter.
     public void OnTogglePlanes(bool flag)
     {
-        GameObject[] pointLists = GameObject.FindGameObjectsWithTag("plane");
-        foreach (GameObject point in pointLists)
+        GameObject[] planes = GameObject.FindGameObjectsWithTag("plane");
+        foreach (GameObject plane in planes)
         {
-            Renderer meshRend = point.GetComponent<Renderer>();
-            ObjectPlaneVisualizer Code = point.GetComponent<ObjectPlaneVisualizer>();
+            Renderer meshRend = plane.GetComponent<Renderer>();
+            ObjectPlaneVisualizer planeVisualizer = plane.GetComponent<ObjectPlaneVisualizer>();
             meshRend.enabled = flag;
-            Code.enabled = flag;
+            planeVisualizer.enabled = flag;
         }
     }
 

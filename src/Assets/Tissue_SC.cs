@@ -92,18 +92,18 @@ public class Tissue_SC : MonoBehaviour
 
                             if ((hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
                             {
-                                var v = m_firstPersonCamera.transform.position;
-                                v.y = hit.Pose.position.y;
-                                arObjectsParts.transform.LookAt(v, arObjectsParts.transform.up);
+                                var cameraPosition = m_firstPersonCamera.transform.position;
+                                cameraPosition.y = hit.Pose.position.y;
+                                arObjectsParts.transform.LookAt(cameraPosition, arObjectsParts.transform.up);
                             }
 
                             arObjectsParts.transform.parent = anchor.transform;
 
                             if ((hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
                             {
-                                var v = m_firstPersonCamera.transform.position;
-                                v.y = hit.Pose.position.y;
-                                arObjects.transform.LookAt(v, arObjects.transform.up);
+                                var cameraPosition = m_firstPersonCamera.transform.position;
+                                cameraPosition.y = hit.Pose.position.y;
+                                arObjects.transform.LookAt(cameraPosition, arObjects.transform.up);
                             }
 
                             arObjects.transform.parent = anchor.transform;
@@ -222,15 +222,15 @@ public class Tissue_SC : MonoBehaviour
                                 break;
                         }
 
-                        var v = m_firstPersonCamera.transform.position;
-                        v.y = pose.position.y;
-                        arObjects.transform.LookAt(v, arObjects.transform.up);
+                        var cameraPosition = m_firstPersonCamera.transform.position;
+                        cameraPosition.y = pose.position.y;
+                        arObjects.transform.LookAt(cameraPosition, arObjects.transform.up);
 
                         arObjects.transform.parent = anchor.transform;
 
-                        var v1 = m_firstPersonCamera.transform.position;
-                        v1.y = pose.position.y;
-                        arObjectsParts.transform.LookAt(v1, arObjectsParts.transform.up);
+                        var cameraPositionParts = m_firstPersonCamera.transform.position;
+                        cameraPositionParts.y = pose.position.y;
+                        arObjectsParts.transform.LookAt(cameraPositionParts, arObjectsParts.transform.up);
                         arObjectsParts.transform.parent = anchor.transform;
 
                         if (showParts == "true")

@@ -452,11 +452,11 @@ public class Brain_SC : MonoBehaviour
 
         foreach (GameObject plane in planes)
         {
-            Renderer planeMesh = plane.GetComponent<Renderer>();
-            ObjectPlaneVisualizer planeVertex = plane.GetComponent<ObjectPlaneVisualizer>();
+            Renderer planeRenderer = plane.GetComponent<Renderer>();
+            ObjectPlaneVisualizer planeVisualizer = plane.GetComponent<ObjectPlaneVisualizer>();
 
-            planeMesh.enabled = flag;
-            planeVertex.enabled = flag;
+            planeRenderer.enabled = flag;
+            planeVisualizer.enabled = flag;
 
         }
     }

@@ -416,10 +416,10 @@ public class CornSMV_SC : MonoBehaviour {
         GameObject[] planes = GameObject.FindGameObjectsWithTag("plane");
         foreach (GameObject plane in planes)
         {
-            Renderer planeMesh = plane.GetComponent<Renderer>();
-            ObjectPlaneVisualizer planeVertex = plane.GetComponent<ObjectPlaneVisualizer>();
-            planeMesh.enabled = flag;
-            planeVertex.enabled = flag;
+            Renderer planeRenderer = plane.GetComponent<Renderer>();
+            ObjectPlaneVisualizer planeVisualizer = plane.GetComponent<ObjectPlaneVisualizer>();
+            planeRenderer.enabled = flag;
+            planeVisualizer.enabled = flag;
         }
     }
 

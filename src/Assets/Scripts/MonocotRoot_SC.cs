@@ -215,14 +215,14 @@ public class MonocotRoot_SC : MonoBehaviour
 
                     }
 
-                    Vector3 targetn = m_firstPersonCamera.transform.position;
-                    targetn.y = hitPose.position.y;
-                    arObjects.transform.LookAt(targetn, arObjects.transform.up);
+                    Vector3 target = m_firstPersonCamera.transform.position;
+                    target.y = hitPose.position.y;
+                    arObjects.transform.LookAt(target, arObjects.transform.up);
                     arObjects.transform.parent = anchor.transform;
 
-                    Vector3 targetnn = m_firstPersonCamera.transform.position;
-                    targetnn.y = hitPose.position.y;
-                    arObjectsParts.transform.LookAt(targetnn, arObjectsParts.transform.up);
+                    Vector3 targetParts = m_firstPersonCamera.transform.position;
+                    targetParts.y = hitPose.position.y;
+                    arObjectsParts.transform.LookAt(targetParts, arObjectsParts.transform.up);
 
                     arObjectsParts.transform.parent = anchor.transform;
                     if (showParts == "true")

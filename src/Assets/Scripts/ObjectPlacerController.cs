@@ -1560,10 +1560,10 @@ public class ObjectPlacerController : MonoBehaviour
         foreach (GameObject plane in planes)
         {
             Renderer renderer = plane.GetComponent<Renderer>();
-            ObjectPlaneVisualizer meshtrigger = plane.GetComponent<ObjectPlaneVisualizer>();
+            ObjectPlaneVisualizer planeVisualizer = plane.GetComponent<ObjectPlaneVisualizer>();
 
             renderer.enabled = flag;
-            meshtrigger.enabled = flag;
+            planeVisualizer.enabled = flag;
         }
     }
 }

@@ -501,9 +501,9 @@ public class SimpleSquamous_SC : MonoBehaviour
     {
         foreach ( GameObject obj in GameObject.FindGameObjectsWithTag("plane")){
             Renderer rend = obj.GetComponent<Renderer>();
-            ObjectPlaneVisualizer plane = obj.GetComponent<ObjectPlaneVisualizer>();
+            ObjectPlaneVisualizer planeVisualizer = obj.GetComponent<ObjectPlaneVisualizer>();
             rend.enabled = flag;
-            plane.enabled = flag;
+            planeVisualizer.enabled = flag;
         }
     }
 

@@ -177,8 +177,8 @@ public class SkeltolMuscle_SC : MonoBehaviour
                 }
                 else
                 {
-                    var currentFigersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
-                    var scaleFactor = currentFigersDistance / initialFingersDistance;
+                    var currentFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+                    var scaleFactor = currentFingersDistance / initialFingersDistance;
                     if (showParts == "true")
                     {
                         if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * scaleFactor;
@@ -321,8 +321,8 @@ public class SkeltolMuscle_SC : MonoBehaviour
                 }
                 else
                 {
-                    var currentFigersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
-                    var scaleFactor = currentFigersDistance / initialFingersDistance;
+                    var currentFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+                    var scaleFactor = currentFingersDistance / initialFingersDistance;
                     if (showParts == "true")
                     {
                         if (arObjectsParts != null) arObjectsParts.transform.localScale = initialScale * scaleFactor;

@@ -150,8 +150,8 @@ public class Skin_SC : MonoBehaviour {
                 }
                 else
                 {
-                    var currentFigersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
-                    var scaleFactor = currentFigersDistance / initialFingersDistance;
+                    var currentFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+                    var scaleFactor = currentFingersDistance / initialFingersDistance;
                     if (showParts == "true")
                     {
                         arObjectsParts.transform.localScale = initialScale * scaleFactor;
@@ -281,8 +281,8 @@ public class Skin_SC : MonoBehaviour {
                 }
                 else
                 {
-                    var currentFigersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
-                    var scaleFactor = currentFigersDistance / initialFingersDistance;
+                    var currentFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+                    var scaleFactor = currentFingersDistance / initialFingersDistance;
                     if (showParts == "true")
                     {
                         arObjectsParts.transform.localScale = initialScale * scaleFactor;

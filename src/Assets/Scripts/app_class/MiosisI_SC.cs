@@ -91,9 +91,9 @@ public class MiosisI_SC : MonoBehaviour
 
                         if ((hit.Flags & TrackableHitFlags.PlaneWithinPolygon) != TrackableHitFlags.None)
                         {
-                            Vector3 m_CameraPositionPar1 = m_firstPersonCamera.transform.position;
-                            m_CameraPositionPar1.y = hit.Pose.position.y;
-                            arObjectsParts.transform.LookAt(m_CameraPositionPar1, arObjectsParts.transform.up);
+                            Vector3 m_CameraPositionPart = m_firstPersonCamera.transform.position;
+                            m_CameraPositionPart.y = hit.Pose.position.y;
+                            arObjectsParts.transform.LookAt(m_CameraPositionPart, arObjectsParts.transform.up);
 
 
 
@@ -229,7 +229,7 @@ public class MiosisI_SC : MonoBehaviour
 
 
                     Pose hitPose = new Pose(pos, transform.rotation);
-                    var peanut = Session.CreateAnchor(hitPose);
+                    var anchor = Session.CreateAnchor(hitPose);
 
                     switch (modelname)
                     {
@@ -249,11 +249,11 @@ public class MiosisI_SC : MonoBehaviour
                     Vector3 m_CameraPosition = m_firstPersonCamera.transform.position;
                     m_CameraPosition.y = hitPose.position.y;
                     arObjects.transform.LookAt(m_CameraPosition, arObjects.transform.up);
-                    arObjects.transform.parent = peanut.transform;
+                    arObjects.transform.parent = anchor.transform;
                     Vector3 m_CameraPositionPart = m_firstPersonCamera.transform.position;
                     m_CameraPositionPart.y = hitPose.position.y;
                     arObjectsParts.transform.LookAt(m_CameraPositionPart, arObjectsParts.transform.up);
-                    arObjectsParts.transform.parent = peanut.transform;
+                    arObjectsParts.transform.parent = anchor.transform;
 
 
 
